@@ -1,0 +1,69 @@
+using UnityEngine;
+
+[ExecuteInEditMode]
+public class LineRendererCollider2DSetter : MonoBehaviour
+{
+    public Transform End1;
+    public Transform End2;
+    [Tooltip("LineRender的碰撞器，可以不设置")]
+    public BoxCollider2D Col;
+    public LineRenderer LR;
+
+    bool editMode;
+    void Start()
+    {
+        ArrangeColliderInLine();
+    }
+
+
+    //when add component
+    void Update()
+    {
+        if (editMode)
+        {
+            ArrangeColliderInLine();
+        }
+
+    }
+
+
+    public void ArrangeColliderInLine()
+    {
+        // The positions below are written in world space. The line is switched back to local space
+        // at the end, so it keeps the stored points and follows its transform afterwards.
+        LR.useWorldSpace = true;
+        Vector3 e1 = End1.position;
+        Vector3 e2 = End2.position;
+
+        //arrange line renderer
+        LR.SetPosition(0, e1);
+        LR.SetPosition(1, e2);
+
+        if (Col != null)
+        {
+            //arrange collider
+            float dis = Vector3.Distance(e1, e2);
+            // The box spans the distance between the two ends, and its thickness is the line's
+            // start width.
+            Col.size = new Vector3(dis, LR.startWidth, 0);
+
+            Vector3 mid = (e1 + e2) / 2f;
+            // mid is a world point but is assigned as a local position. This only lines up when
+            // the collider's parent has an identity transform.
+            Col.transform.localPosition = mid;
+            // Slope magnitude. When both ends have the same x it divides by zero and gives
+            // Infinity, so Atan yields 90 degrees.
+            float rotRate = Mathf.Abs(e1.y - e2.y) / Mathf.Abs(e1.x - e2.x);
+            //在一三象限为负
+            if ((e1.y < e2.y && e1.x > e2.x) || (e2.y < e1.y && e2.x > e1.x))
+            {
+                rotRate *= -1;
+            }
+
+            float rot = 57.29578f * Mathf.Atan(rotRate);   // Mathf.Rad2Deg = 57.29578 每弧度的角度
+            Col.transform.localEulerAngles = new Vector3(0, 0, rot);
+        }
+
+        LR.useWorldSpace = false;
+    }
+}
