@@ -1,4 +1,5 @@
 using OpenCVForUnity;
+using Rect = OpenCVForUnity.Rect;
 using System.Collections.Generic;
 using System.Linq;
 using System;

@@ -4,7 +4,6 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using RalneDex.Common;
-using UnityEngine.Networking;
 
 [System.Obsolete("废弃，使用数据库!")]
 public class PuzzleLoader : Singleton<PuzzleLoader>

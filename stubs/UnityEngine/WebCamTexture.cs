@@ -1,0 +1,41 @@
+// Stand-in for Unity's WebCamTexture: the device camera is not rebuilt. Its view is the image file
+// named by SODOKU_CAMERA_IMAGE (no camera when unset or missing); a new frame comes when it changes.
+using System;
+using System.IO;
+using OpenCVForUnity;
+
+namespace UnityEngine
+{
+    public sealed class WebCamTexture : Texture
+    {
+        readonly string path = Environment.GetEnvironmentVariable("SODOKU_CAMERA_IMAGE");
+        DateTime stamp;
+        int checkedFrame = -1;
+        bool updated;
+        internal Mat frame; // BGR, as OpenCV reads the file
+
+        public bool isPlaying { get; private set; }
+        public void Play()
+        {
+            isPlaying = File.Exists(path);
+            if (!isPlaying) Debug.LogError("No camera found");
+        }
+        public void Stop() { isPlaying = false; }
+
+        public bool didUpdateThisFrame
+        {
+            get
+            {
+                if (checkedFrame != Time.frameCount)
+                {
+                    checkedFrame = Time.frameCount;
+                    var t = isPlaying && File.Exists(path) ? File.GetLastWriteTimeUtc(path) : stamp;
+                    var m = t != stamp ? Imgcodecs.imread(path) : null;
+                    updated = m != null && m.rows() > 0;
+                    if (updated) { stamp = t; frame = m; width = m.width(); height = m.height(); }
+                }
+                return updated;
+            }
+        }
+    }
+}
