@@ -43,7 +43,7 @@ namespace Player
                 case "drag": Drag(words.Skip(1).Select(float.Parse).ToArray()); break;
                 case "wait": EngineHost.Frames(float.Parse(rest)); break;
                 case "show": Show(rest); return;
-                case "get": Console.WriteLine(Get(words[1], words[2])); return;
+                case "get": Console.WriteLine(Get(rest.Substring(0, rest.LastIndexOf(' ')), words[^1])); return;
                 case "quit": EngineHost.Quit(); return;
                 default: throw new ArgumentException("unknown command " + words[0]);
             }
@@ -111,6 +111,7 @@ namespace Player
         {
             null => "null",
             string s => s,
+            UnityEngine.Object o => o.name,
             Array a when a.Rank == 2 => string.Join("\n", Enumerable.Range(0, a.GetLength(0)).Select(r => string.Join(",", Enumerable.Range(0, a.GetLength(1)).Select(c => Format(a.GetValue(r, c)))))),
             IEnumerable e => string.Join(",", e.Cast<object>().Select(Format)),
             _ => v.ToString(),

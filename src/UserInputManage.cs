@@ -447,6 +447,7 @@ public class UserInputManage : Singleton<UserInputManage>
             // 保存数据
             KillerSudokuSaveData saveData_Killer = PlayerPrefHelper<KillerSudokuSaveData>.GetData();
             saveData_Killer.UnStopModel = sodokuModel;
+            saveData_Killer.KillerSudokuPuzzleId = sodokuModel.KillerPuzzleID;
             saveData_Killer.Save();
         }
         else if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "game")

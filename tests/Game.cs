@@ -1,6 +1,9 @@
 // Test helper: a new start of the program in this process (its own data folder, no objects, no
 // cached statics), the Player's commands, and what the game printed.
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.RegularExpressions;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -45,4 +48,42 @@ public static class Game
 
     public static GameObject Find(string path) => Player.Program.Find(path, false);
     public static T Get<T>(string path) => Find(path).GetComponent<T>();
+}
+
+/// <summary>Test helper: a backtracking solver for a board's givens and, for killer boards, its cages.</summary>
+public static class Solver
+{
+    public static List<(int sum, List<(int r, int c)> cells)> Cages(string sumGroup) =>
+        Regex.Matches(sumGroup, @"(\d+)\{(?:(\d+),?)+\}").Select(m => (int.Parse(m.Groups[1].Value),
+            m.Groups[2].Captures.Select(c => (int.Parse(c.Value) / 10 - 1, int.Parse(c.Value) % 10 - 1)).ToList())).ToList();
+
+    public static int[,] Solve(int[,] givens, List<(int sum, List<(int r, int c)> cells)> cages = null)
+    {
+        var v = (int[,])givens.Clone();
+        bool ok(int r, int c, int d)
+        {
+            for (int k = 0; k < 9; k++)
+                if (v[r, k] == d || v[k, c] == d || v[r / 3 * 3 + k / 3, c / 3 * 3 + k % 3] == d) return false;
+            v[r, c] = d;
+            var fits = cages == null || cages.Where(g => g.cells.Contains((r, c))).All(g =>
+                g.cells.Sum(p => v[p.r, p.c]) is var s && (g.cells.All(p => v[p.r, p.c] != 0) ? s == g.sum : s < g.sum));
+            v[r, c] = 0;
+            return fits;
+        }
+        bool fill(int i)
+        {
+            if (i == 81) return true;
+            int r = i / 9, c = i % 9;
+            if (v[r, c] != 0) return fill(i + 1);
+            for (int d = 1; d <= 9; d++)
+            {
+                if (!ok(r, c, d)) continue;
+                v[r, c] = d;
+                if (fill(i + 1)) return true;
+                v[r, c] = 0;
+            }
+            return false;
+        }
+        return fill(0) ? v : null;
+    }
 }

@@ -25,6 +25,7 @@ namespace Player
             input.WinCanvas = win;
             input.LoadingSceneMask = PlayScreen.LoadingMask(canvas);
             PlayScreen.KeyListener();
+            TriesPart.Build(canvas);
         }
     }
 }

@@ -14,6 +14,9 @@ namespace Player
         {
             EngineHost.RegisterScene("Menu", MenuScene.Build);
             EngineHost.RegisterScene("game", GameScene.Build);
+            EngineHost.RegisterScene("KillerSudoku", KillerScene.Build);
+            EngineHost.RegisterScene("SudokuMaker", MakerScene.Build);
+            EngineHost.RegisterScene("Reco", RecoScene.Build);
         }
     }
 

@@ -20,6 +20,10 @@ namespace Player
         public static GameObject InputBar(Transform parent, Component manager, SwitInputMode mode)
         {
             var bar = Kit.UI("InputButtonsRoot", parent, typeof(GridLayoutGroup), typeof(InputBarArrange));
+            var g = bar.GetComponent<GridLayoutGroup>();
+            g.cellSize = new Vector2(80, 80);
+            g.constraint = GridLayoutGroup.Constraint.FixedColumnCount;
+            g.constraintCount = 11;
             for (int d = 1; d <= 9; d++)
             {
                 var b = Kit.Button<ButtonEx>("Btn" + d, bar.transform, manager, "UserEditorInput", d.ToString());

@@ -260,6 +260,7 @@ namespace UnityEngine
                 foreach (var pair in map.ToList())
                     if (pair.Key is Component sc) CopyFields(sc, pair.Value, map);
                 clone.transform.localPosition = srcGo.transform.position;
+                clone.name += "(Clone)";
             }
             finally { suspend--; }
             if (suspend == 0 && clone.activeInHierarchy)
