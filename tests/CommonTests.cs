@@ -86,7 +86,7 @@ public class CommonTests
         Game.Start();
         var grid = New<GridAnchored>("Grid");
         grid.bound = grid.space = 0.1f;
-        for (int i = 0; i < 9; i++) new GameObject("" + i, typeof(RectTransform)).transform.SetParent(grid.transform);
+        for (int i = 0; i < 9; i++) new GameObject("" + i, typeof(RectTransform)).transform.SetParent(grid.transform, false);
         grid.Set33();
         string At(int i) { var r = (RectTransform)grid.transform.GetChild(i); return $"{r.anchorMin}{r.anchorMax}"; }
         Assert.Equal("(0.10, 0.70)(0.30, 0.90)(0.40, 0.40)(0.60, 0.60)(0.70, 0.10)(0.90, 0.30)", At(0) + At(4) + At(8));

@@ -8,9 +8,9 @@ using Xunit;
 
 public class KillerTests
 {
-    static string Cell(int r, int c) => $"Canvas/KillerSudoku/Grid_99/Box{r / 3 * 3 + c / 3}/Cell{r % 3 * 3 + c % 3}";
+    static string Cell(int i) => $"Canvas/KillerSudoku/Grid_99/Box{i / 27 * 3 + i % 9 / 3}/Cell{i / 9 % 3 * 3 + i % 3}";
     static string Text(string path) => Game.Get<TextMeshProUGUI>(path).text;
-    static string Board() => string.Concat(Enumerable.Range(0, 81).Select(i => Text(Cell(i / 9, i % 9) + "/Num")));
+    static string Board() => string.Concat(Enumerable.Range(0, 81).Select(i => Text(Cell(i) + "/Num")));
     static sumGroupLine[] Lines() => Game.Find("Canvas/KillerSudoku").GetComponentsInChildren<sumGroupLine>();
 
     static bool Inside(LineRenderer l, float x, float y)
@@ -24,7 +24,7 @@ public class KillerTests
         return n;
     }
 
-    // The screen shows the saved puzzle: its difficulty, average time, solver count and cages.
+    // The saved puzzle shown: difficulty, average time, solver count, cages.
     static KillerPuzzle Shown(DifficultyEnum d)
     {
         var p = AdventureManage.Db.GetKillerPuzzle(SodokuModel.Model.KillerPuzzleID);
@@ -43,18 +43,22 @@ public class KillerTests
         return p;
     }
 
-    static KillerPuzzle Reopen(DifficultyEnum d)
+    static void Type(int[,] from, int[,] to) => Game.Run(Enumerable.Range(0, 81).Where(i => from[i / 9, i % 9] != to[i / 9, i % 9])
+        .SelectMany(i => new[] { "click " + Cell(i), "click Canvas/InputButtonsRoot/Btn" + to[i / 9, i % 9] }).ToArray());
+
+    // Leaving, a new start and the screen again give the same puzzle and board.
+    static void Resumes(string leave, int id, int[,] board)
     {
+        Game.Run(leave, "wait 1");
+        Assert.Equal("Menu", EngineHost.ActiveScene);
         Game.Start(keepData: true);
         Game.Run("click Canvas/MenuPanel/Killer", "wait 1");
-        return Shown(d);
+        Assert.Equal(id, Shown(DifficultyEnum.Easy).ID);
+        Assert.Equal(string.Concat(board.Cast<int>()), Board());
     }
 
-    static void Type(int[,] from, int[,] to) => Game.Run(Enumerable.Range(0, 81).Where(i => from[i / 9, i % 9] != to[i / 9, i % 9])
-        .SelectMany(i => new[] { "click " + Cell(i / 9, i % 9), "click Canvas/InputButtonsRoot/Btn" + to[i / 9, i % 9] }).ToArray());
-
     [Fact]
-    public void KillerScreenPlaysSavesResumesAndChangesDifficulty()
+    public void KillerScreenPlaysResumesAndChangesDifficulty()
     {
         Game.Start();
         Game.Run("click Canvas/MenuPanel/Killer", "wait 1");
@@ -62,35 +66,22 @@ public class KillerTests
         var givens = new int[9, 9];
         for (int i = 0; i < 81; i++) givens[i / 9, i % 9] = p.Source[i] - '0';
         var right = Solver.Solve(givens, Solver.Cages(p.SumGroup));
-        // Another board of the givens, found with one more given that the right board lacks, breaks a cage.
+        // A board of the givens with one cell unlike the right one (a one-cell cage) breaks a cage.
         int[,] wrong = null;
         for (int i = 0; wrong == null; i++)
             for (int d = 1, r = i / 9, c = i % 9; d <= 9 && wrong == null; d++)
-                if (givens[r, c] == 0 && d != right[r, c] && Enumerable.Range(0, 9).All(k => givens[r, k] != d && givens[k, c] != d && givens[r / 3 * 3 + k / 3, c / 3 * 3 + k % 3] != d))
-                {
-                    var g = (int[,])givens.Clone();
-                    g[r, c] = d;
-                    wrong = Solver.Solve(g);
-                }
+                if (givens[r, c] == 0 && d != right[r, c]) wrong = Solver.Solve(givens, new() { (d, new() { (r, c) }) });
         Type(givens, wrong);
-        var win = Game.Find("Canvas/WinCanvas");
-        Assert.False(win.activeSelf);
-        Game.Run("key Escape", "wait 1");
-        Assert.Equal("Menu", EngineHost.ActiveScene);
-        Assert.Equal(p.ID, Reopen(DifficultyEnum.Easy).ID);
-        Assert.Equal(string.Concat(wrong.Cast<int>()), Board());
+        Assert.False(Game.Find("Canvas/WinCanvas").activeSelf);
+        Resumes("key Escape", p.ID, wrong);
         Type(wrong, right);
         Assert.True(Game.Find("Canvas/WinCanvas").activeSelf);
-        Game.Run("click Canvas/Back", "wait 1");
-        Assert.Equal("Menu", EngineHost.ActiveScene);
-        Assert.Equal(p.ID, Reopen(DifficultyEnum.Easy).ID);
-        Assert.Equal(string.Concat(right.Cast<int>()), Board());
-        Game.Run("click Canvas/Harder", "wait 1");
-        Shown(DifficultyEnum.Hard);
-        Game.Run("click Canvas/Same", "wait 1");
-        Shown(DifficultyEnum.Hard);
-        Game.Run("click Canvas/Easier", "wait 1");
-        Shown(DifficultyEnum.Easy);
+        Resumes("click Canvas/Back", p.ID, right);
+        foreach (var (button, d) in new[] { ("Harder", DifficultyEnum.Hard), ("Same", DifficultyEnum.Hard), ("Easier", DifficultyEnum.Easy) })
+        {
+            Game.Run("click Canvas/" + button, "wait 1");
+            Shown(d);
+        }
     }
 
     [Fact]
@@ -104,9 +95,8 @@ public class KillerTests
         save.UnStopModel = new SodokuModel();
         save.Save();
         Game.Run("load KillerSudoku", "wait 1");
-        Assert.Equal(new[] { "3", "17", "9" }, Lines().Select(l => l.sumTxt.text));
-        Assert.Equal(new[] { "8,0 8,1", "8,8 7,8", "0,8" },
-            Lines().Select(l => string.Join(" ", l.group.Select(v => $"{v.x},{v.y}"))));
+        Assert.Equal(new[] { "3: 8,0 8,1", "17: 8,8 7,8", "9: 0,8" },
+            Lines().Select(l => l.sumTxt.text + ":" + string.Concat(l.group.Select(v => $" {v.x},{v.y}"))));
     }
 
     [Fact]

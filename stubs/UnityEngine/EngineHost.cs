@@ -150,13 +150,6 @@ namespace UnityEngine
             return true;
         }
 
-        internal static void EnabledChanged(Behaviour b)
-        {
-            if (suspend > 0 || !Live(b) || !b.gameObject.activeInHierarchy) return;
-            if (!awoken.Contains(b)) Wake(b);
-            else Call(b, b.enabled ? "OnEnable" : "OnDisable");
-        }
-
         internal static void Destroy(Object o) { if (o != null && !toDestroy.Contains(o)) toDestroy.Add(o); }
 
         static void DestroyQueued()

@@ -125,11 +125,7 @@ namespace UnityEngine
     public class Behaviour : Component
     {
         [SerializeField] bool m_Enabled = true;
-        public bool enabled
-        {
-            get => m_Enabled;
-            set { if (m_Enabled == value) return; m_Enabled = value; EngineHost.EnabledChanged(this); }
-        }
+        public bool enabled => m_Enabled;
         public bool isActiveAndEnabled => enabled && gameObject.activeInHierarchy;
     }
 
@@ -138,7 +134,6 @@ namespace UnityEngine
         public static void print(object message) => Debug.Log(message);
         public Coroutine StartCoroutine(IEnumerator routine) => EngineHost.StartCoroutine(this, routine);
         public void StopCoroutine(Coroutine routine) => EngineHost.StopCoroutine(routine);
-        public void StopAllCoroutines() => EngineHost.StopCoroutines(this);
     }
 
     public class Transform : Component, IEnumerable
@@ -149,7 +144,7 @@ namespace UnityEngine
         public Vector3 localEulerAngles;
         public Vector3 localScale = Vector3.one;
 
-        public Transform parent { get => parentT; set => SetParent(value, true); }
+        public Transform parent => parentT;
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
@@ -166,7 +161,6 @@ namespace UnityEngine
             return t;
         }
 
-        public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays)
         {
             var world = position;
@@ -221,6 +215,6 @@ namespace UnityEngine
 
     public sealed class RectTransform : Transform
     {
-        public Vector2 anchorMin, anchorMax = Vector2.one, offsetMin, offsetMax, sizeDelta;
+        public Vector2 anchorMin, anchorMax = Vector2.one, offsetMin, offsetMax;
     }
 }
