@@ -1,6 +1,4 @@
-using TMPro;
 using UnityEngine;
-using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using RalneDex.Common;
 using SQLite4Unity3d;
@@ -50,47 +48,7 @@ public class GridInitial : Singleton<GridInitial>
 
     public void InitialUserInput(SodokuModel model)
     {
-        for (int i = 0; i < 9; i++)
-        {
-            // Box i of Grid_99 starts at row (i/3)*3, column (i%3)*3; its cell j is row-major.
-            var indexX = (i / 3) * 3;
-            var indexY = (i % 3) * 3;
-            Transform itemx = Grid_99.GetChild(i);
-            for (int j = 0; j < itemx.childCount; j++)
-            {
-                int row = indexX + j / 3;
-                int column = indexY + j % 3;
-                Transform itemj = itemx.GetChild(j);
-                GridItem gridItemScript = itemj.GetComponent<GridItem>();
-                TextMeshProUGUI numText = gridItemScript.MainText;
-                gridItemScript.Row = row;
-                gridItemScript.Column = column;
-
-                //清除笔记
-                gridItemScript.ClearMarkValues();
-
-                //初始用户输入值
-                var useInputValue = model.GetUserInputStringValue(row, column);
-                if (model.UserInputIsNoteMat[row, column])
-                {
-                    gridItemScript.SetValue(useInputValue);
-                }
-                else
-                {
-                    numText.text = useInputValue;
-                    numText.color = Singleton<Styles>.Instance.UseInputNumColor;
-                    numText.gameObject.SetActive(true);
-                }
-
-                if (model.QuestionNumMat[row, column] != 0)
-                {
-                    numText.text = model.QuestionNumMat[row, column].ToString();
-                    numText.color = Singleton<Styles>.Instance.QuestionNumColor;
-                    numText.gameObject.SetActive(true);
-                    itemj.GetComponent<Image>().color = Singleton<Styles>.Instance.QuestionNumCellBgColor;
-                }
-            }
-        }
+        KillerSudoku.FillGrid(Grid_99, model);
     }
 
     //胜利窗口的三个按钮：更难、同难度、更简单

@@ -220,6 +220,16 @@ public class KillerSudoku : MonoBehaviour
         }
        
         Singleton<UserInputManage>.Instance.ResetInputButtons();
+        FillGrid(Grid_99, model);
+        Singleton<TimeCounter>.Instance.StartCounter();
+    }
+
+    /// <summary>
+    /// Fills the cells of Grid_99 from the model: their row and column, the user's input or notes,
+    /// and the givens. The classic game's GridInitial fills its board the same way.
+    /// </summary>
+    public static void FillGrid(Transform Grid_99, SodokuModel model)
+    {
         for (int i = 0; i < 9; i++)
         {
             // Grid_99 holds nine 3x3 boxes in row-major order. For example, box 5 starts at row 3,
@@ -268,7 +278,6 @@ public class KillerSudoku : MonoBehaviour
                 }
             }
         }
-        Singleton<TimeCounter>.Instance.StartCounter();
     }
 
 

@@ -13,9 +13,11 @@ public class WebcamHelper : MonoBehaviour
 
     private WebCamTexture webCamTexture;
     private Texture2D texture;
+    private FindGrid findGrid;
 
     void Start()
     {
+        findGrid = GetComponent<FindGrid>();
         webCamTexture = new WebCamTexture();
         webCamTexture.Play();
     }
@@ -36,7 +38,6 @@ public class WebcamHelper : MonoBehaviour
 
         // Marks go on a copy: KNN reads rgbaMat itself.
         var shown = rgbaMat.clone();
-        var findGrid = GetComponent<FindGrid>();
         if (findGrid != null)
         {
             findGrid.FindSudokuGrid(shown);
