@@ -8,7 +8,6 @@ namespace Player
         public static void Build()
         {
             var canvas = PlayScreen.Common();
-            var mode = Kit.Add<SwitInputMode>("SwitInputMode");
             Kit.Add<ChangeScene>("ChangeScene");
             var killer = Kit.UI("KillerSudoku", canvas, typeof(KillerSudoku)).GetComponent<KillerSudoku>();
             killer.Grid_99 = PlayScreen.Grid(killer.transform);
@@ -22,15 +21,12 @@ namespace Player
             killer.AverageUsedTimeRoot = Kit.Lang("AverageUsedTimeRoot", canvas, "", "");
             killer.SolverCountRoot = Kit.Lang("SolverCountRoot", canvas, "", "");
             var input = Kit.Add<UserInputManage>("UserInputManage");
-            input.InputButtonsRoot = PlayScreen.InputBar(canvas, input, mode);
+            input.InputButtonsRoot = PlayScreen.InputBar(canvas, input);
             Kit.Button("Harder", canvas, killer, "ChangePuzzle", true);
             Kit.Button("Same", canvas, killer, "ChangePuzzle", false);
             Kit.Button("Easier", canvas, killer, "ChangePuzzleMoreEasy");
             Kit.Button("Back", canvas, killer, "BackMenu");
-            var win = Kit.UI("WinCanvas", canvas);
-            Kit.Lang("Text", win.transform, "恭喜过关", "You win");
-            win.SetActive(false);
-            input.WinCanvas = win;
+            input.WinCanvas = PlayScreen.WinCanvas(canvas);
             input.LoadingSceneMask = PlayScreen.LoadingMask(canvas);
             PlayScreen.KeyListener();
         }

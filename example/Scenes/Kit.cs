@@ -32,6 +32,16 @@ namespace Player
         public static GameObject UI(string name, Transform parent, params Type[] components) =>
             Obj(name, parent, new[] { typeof(RectTransform) }.Concat(components).ToArray());
 
+        /// <summary>What every screen with buttons holds: the message centre, the language, the camera, the ads.</summary>
+        public static void Services()
+        {
+            Add<RalneDex.Common.Communicate.CommunicateCenter>("CommunicateCenter");
+            Add<LocalLanguageSetter>("LocalLanguageSetter");
+            Add<Camera>("Main Camera").gameObject.tag = "MainCamera";
+            Add<RenderChangingDetecter>("RenderChangingDetecter");
+            Add<Ad>("Ad");
+        }
+
         public static T Add<T>(string name, Transform parent = null) where T : Component => Obj(name, parent, typeof(T)).GetComponent<T>();
 
         public static TextMeshProUGUI Tmp(string name, Transform parent, string text)

@@ -6,18 +6,15 @@ namespace Player
         public static void Build()
         {
             var canvas = PlayScreen.Common();
-            var mode = Kit.Add<SwitInputMode>("SwitInputMode");
             var grid = PlayScreen.Grid(canvas);
             var input = Kit.Add<UserInputManageSudokuMaker>("UserInputManageSudokuMaker");
             var initial = Kit.Add<GridInitial>("GridInitial");
             initial.Grid_99 = grid;
             initial.StartWithEmptyBoard = true;
-            input.InputButtonsRoot = PlayScreen.InputBar(canvas, input, mode);
+            input.InputButtonsRoot = PlayScreen.InputBar(canvas, input);
             Kit.Button("Play", canvas, input, "SaveAndBackToMenu", "game");
             Kit.Button("Back", canvas, input, "SaveAndBackToMenu", "Menu");
-            var win = Kit.UI("WinCanvas", canvas);
-            win.SetActive(false);
-            input.WinCanvas = win;
+            input.WinCanvas = PlayScreen.WinCanvas(canvas);
             input.LoadingSceneMask = PlayScreen.LoadingMask(canvas);
         }
     }

@@ -9,11 +9,7 @@ namespace Player
     {
         public static void Build()
         {
-            Kit.Add<RalneDex.Common.Communicate.CommunicateCenter>("CommunicateCenter");
-            Kit.Add<LocalLanguageSetter>("LocalLanguageSetter");
-            Kit.Add<Camera>("Main Camera").gameObject.tag = "MainCamera";
-            Kit.Add<RenderChangingDetecter>("RenderChangingDetecter");
-            Kit.Add<Ad>("Ad");
+            Kit.Services();
             var change = Kit.Add<ChangeScene>("ChangeScene");
             var vote = Kit.Add<VoteGame>("VoteGame");
             var canvas = Kit.UI("Canvas", null, typeof(Canvas)).transform;

@@ -17,8 +17,9 @@ namespace Player
             }).gameObject).transform;
 
         /// <summary>InputButtonsRoot: the digit buttons 1 to 9 (normal and note faces), clear and the note switch.</summary>
-        public static GameObject InputBar(Transform parent, Component manager, SwitInputMode mode)
+        public static GameObject InputBar(Transform parent, Component manager)
         {
+            var mode = Kit.Add<SwitInputMode>("SwitInputMode");
             var bar = Kit.UI("InputButtonsRoot", parent, typeof(GridLayoutGroup), typeof(InputBarArrange));
             var g = bar.GetComponent<GridLayoutGroup>();
             g.cellSize = new Vector2(80, 80);
@@ -41,17 +42,22 @@ namespace Player
         /// <summary>The managers that every play screen holds, a camera and the frame counter.</summary>
         public static Transform Common()
         {
-            Kit.Add<RalneDex.Common.Communicate.CommunicateCenter>("CommunicateCenter");
-            Kit.Add<LocalLanguageSetter>("LocalLanguageSetter");
-            Kit.Add<Camera>("Main Camera").gameObject.tag = "MainCamera";
+            Kit.Services();
             Kit.Add<Styles>("Styles");
             Kit.Add<AdventureManage>("AdventureManage");
             Kit.Add<TimeCounter>("TimeCounter");
-            Kit.Add<RenderChangingDetecter>("RenderChangingDetecter");
-            Kit.Add<Ad>("Ad");
             var canvas = Kit.UI("Canvas", null, typeof(Canvas)).transform;
             Kit.UI("FPS", canvas, typeof(FPSCounter));
             return canvas;
+        }
+
+        /// <summary>WinCanvas, hidden until a win: its text (the scene adds its buttons).</summary>
+        public static GameObject WinCanvas(Transform parent)
+        {
+            var win = Kit.UI("WinCanvas", parent);
+            Kit.Lang("Text", win.transform, "恭喜过关", "You win");
+            win.SetActive(false);
+            return win;
         }
 
         public static GameObject LoadingMask(Transform parent)
