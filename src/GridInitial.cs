@@ -26,7 +26,8 @@ public class GridInitial : Singleton<GridInitial>
         else
         {
             model = PlayerPrefHelper<SaveData>.GetData().UnStopModel;
-            if (model != null)
+            // A won board is no unfinished game: a new puzzle is drawn as when nothing is saved.
+            if (model != null && !model.IsWin())
             {
                 // A resumed puzzle from the database still gets its PlayHis row on a win.
                 AdventureManage.Instance.CurrentPuzzle = AdventureManage.Db.GetPuzzle(model.PuzzleID);

@@ -126,7 +126,7 @@ public class KillerSudoku : MonoBehaviour
         if (MoreHarder)
         {
             // Medium is skipped in both directions: harder jumps to Hard and easier drops to Easy.
-            // ndHook also raises anything below 1 to 1.
+            // ndHook also raises anything below 1 to 1 and keeps anything above Extreme at Extreme.
             DifficultyEnum moreHarderDiff = saveDatax.Difficulty + 1;
             if (moreHarderDiff == DifficultyEnum.Medium)
             {
@@ -147,6 +147,7 @@ public class KillerSudoku : MonoBehaviour
     private int ndHook(int nd)
     {
         nd = nd < 1 ? 1 : nd;
+        nd = nd > (int)DifficultyEnum.Extreme ? (int)DifficultyEnum.Extreme : nd;
         nd = nd == (int)DifficultyEnum.Medium ? (int)DifficultyEnum.Hard : nd;
         return nd;
     }

@@ -104,5 +104,15 @@ public class ClassicTests
         Game.Start(keepData: true);
         Game.Run("click Canvas/MenuPanel/Classic");
         Assert.Equal("6", Num(r, c));
+
+        // A won board left by Back is no unfinished game: a new puzzle of the saved difficulty.
+        var solution = Solver.Solve(SodokuModel.Model.QuestionNumMat);
+        Game.Run("click " + Cell(r2, c2), "click Canvas/InputButtonsRoot/Clear", "click Canvas/InputButtonsRoot/Note");
+        foreach (var (er, ec) in Empties()) Type(er, ec, solution[er, ec]);
+        Assert.True(Game.Find("Canvas/WinCanvas").activeSelf);
+        Game.Run("click Canvas/Back", "click Canvas/MenuPanel/Classic");
+        Assert.False(Game.Find("Canvas/WinCanvas").activeSelf);
+        Assert.Equal(0, AdventureManage.Db.GetPuzzle(SodokuModel.Model.PuzzleID).Diffcult);
+        Assert.All(Empties(), p => Assert.Equal("", Num(p.r, p.c)));
     }
 }

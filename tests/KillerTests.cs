@@ -77,9 +77,10 @@ public class KillerTests
         Type(wrong, right);
         Assert.True(Game.Find("Canvas/WinCanvas").activeSelf);
         Resumes("click Canvas/Back", p.ID, right);
-        foreach (var (button, d) in new[] { ("Harder", DifficultyEnum.Hard), ("Same", DifficultyEnum.Hard), ("Easier", DifficultyEnum.Easy) })
+        foreach (var (button, d) in new[] { ("Harder", DifficultyEnum.Hard), ("Same", DifficultyEnum.Hard), ("Easier", DifficultyEnum.Easy),
+            ("Harder", DifficultyEnum.Hard), ("Harder", DifficultyEnum.Expert), ("Harder", DifficultyEnum.Extreme), ("Harder", DifficultyEnum.Extreme) })
         {
-            Game.Run("click Canvas/" + button, "wait 1");
+            Assert.DoesNotContain("error", Game.Run("click Canvas/" + button, "wait 1"));
             Shown(d);
         }
     }

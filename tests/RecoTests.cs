@@ -36,7 +36,9 @@ public class RecoTests
         var cam = Game.Get<WebcamHelper>("Reader");
         Assert.True(Marked(cam.rawImage.texture));
         Assert.False(Marked(cam.rgbaMat));
-        Assert.Contains(string.Join(",", Puzzle.ToCharArray()), Game.Run("click Canvas/Read", "get Reader KNN.FindNums"));
+        // A second Read on the same view reads a new frame, not the first Read's marks.
+        for (int i = 0; i < 2; i++)
+            Assert.Contains(string.Join(",", Puzzle.ToCharArray()), Game.Run("click Canvas/Read", "get Reader KNN.FindNums"));
         Environment.SetEnvironmentVariable("SODOKU_CAMERA_IMAGE", null);
     }
 

@@ -1,5 +1,6 @@
 // Stand-in for Unity's WebCamTexture: the device camera is not rebuilt. Its view is the image file
-// named by SODOKU_CAMERA_IMAGE (no camera when unset or missing); a new frame comes when it changes.
+// named by SODOKU_CAMERA_IMAGE (no camera when unset or missing); while playing, a new frame of it
+// comes every frame, as a camera's does, and the file is read again only when it changes.
 using System;
 using System.IO;
 using OpenCVForUnity;
@@ -31,8 +32,8 @@ namespace UnityEngine
                     checkedFrame = Time.frameCount;
                     var t = isPlaying && File.Exists(path) ? File.GetLastWriteTimeUtc(path) : stamp;
                     var m = t != stamp ? Imgcodecs.imread(path) : null;
-                    updated = m != null && m.rows() > 0;
-                    if (updated) { stamp = t; frame = m; width = m.width(); height = m.height(); }
+                    if (m != null && m.rows() > 0) { stamp = t; frame = m; width = m.width(); height = m.height(); }
+                    updated = isPlaying && frame != null;
                 }
                 return updated;
             }
