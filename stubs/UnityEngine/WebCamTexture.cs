@@ -12,7 +12,6 @@ namespace UnityEngine
         readonly string path = Environment.GetEnvironmentVariable("SODOKU_CAMERA_IMAGE");
         DateTime stamp;
         int checkedFrame = -1;
-        bool updated;
         internal Mat frame; // BGR, as OpenCV reads the file
 
         public bool isPlaying { get; private set; }
@@ -33,9 +32,8 @@ namespace UnityEngine
                     var t = isPlaying && File.Exists(path) ? File.GetLastWriteTimeUtc(path) : stamp;
                     var m = t != stamp ? Imgcodecs.imread(path) : null;
                     if (m != null && m.rows() > 0) { stamp = t; frame = m; width = m.width(); height = m.height(); }
-                    updated = isPlaying && frame != null;
                 }
-                return updated;
+                return isPlaying && frame != null;
             }
         }
     }
