@@ -42,8 +42,8 @@ public class FindGrid : MonoBehaviour
                                   where Imgproc.contourArea(chi.Item1) > System.Math.Pow((cellWidth * 0.1), 2)
         && Imgproc.boundingRect(chi.Item1).width < cellWidth * 0.9
         && Imgproc.boundingRect(chi.Item1).height < cellWidth * 0.9
-        && (Imgproc.boundingRect(chi.Item1).width / Imgproc.boundingRect(chi.Item1).height * 1.0) < 1.3
-        && (Imgproc.boundingRect(chi.Item1).height / Imgproc.boundingRect(chi.Item1).width * 1.0) < 1.3
+        && (Imgproc.boundingRect(chi.Item1).width * 1.0 / Imgproc.boundingRect(chi.Item1).height) < 1.3
+        && (Imgproc.boundingRect(chi.Item1).height * 1.0 / Imgproc.boundingRect(chi.Item1).width) < 1.3
         && Imgproc.boundingRect(chi.Item1).tl().y > biggestContor.tl().y
         && Imgproc.boundingRect(chi.Item1).tl().x > biggestContor.tl().x
         && Imgproc.boundingRect(chi.Item1).br().y < biggestContor.br().y

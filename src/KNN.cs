@@ -52,6 +52,7 @@ public class KNN : MonoBehaviour
         Mat gray = new Mat();
 
         Imgproc.cvtColor(rgbaMat, gray, Imgproc.COLOR_RGB2GRAY);
+        Mat rawGray = gray.clone();
         Imgproc.GaussianBlur(gray, gray, GaussianBlurSize, 0);
         Imgproc.adaptiveThreshold(gray, gray, 255d, Imgproc.ADAPTIVE_THRESH_GAUSSIAN_C, Imgproc.THRESH_BINARY, 11, 2);
 
@@ -145,8 +146,8 @@ public class KNN : MonoBehaviour
 
             var numRect = rectObj.Item5;
             // The +1 on the top and left edges trims the border pixel of the box. The slice comes
-            // from the thresholded image, unlike the training path, which slices the gray image.
-            var numMat2 = gray.rowRange((int)numRect.tl().y + 1, (int)numRect.br().y).colRange((int)numRect.tl().x + 1, (int)numRect.br().x);
+            // from the gray image before blur and threshold, as in the training path.
+            var numMat2 = rawGray.rowRange((int)numRect.tl().y + 1, (int)numRect.br().y).colRange((int)numRect.tl().x + 1, (int)numRect.br().x);
 
             // Must match the 20×40 window of the HOG descriptor, or the feature length will not
             // match the training rows.

@@ -72,7 +72,7 @@ public class KillerSudoku : MonoBehaviour
         var saveDatax = PlayerPrefHelper<KillerSudokuSaveData>.GetData();
         // With no unfinished game, a random puzzle of the saved difficulty is loaded. Otherwise
         // the saved puzzle ID is resumed, and if that ID no longer exists a random one is used,
-        // still with the saved model.
+        // with a new board.
         if (saveDatax.UnStopModel == null)
         {
             var getdata = AdventureManage.Db.GetRandomOneKillerPuzzle((int)saveDatax.Difficulty);
@@ -86,7 +86,7 @@ public class KillerSudoku : MonoBehaviour
             {
                 getdata = AdventureManage.Db.GetRandomOneKillerPuzzle((int)saveDatax.Difficulty);
             }
-            setupModel(getdata, saveDatax.UnStopModel);
+            setupModel(getdata, getdata.ID == saveDatax.KillerSudokuPuzzleId ? saveDatax.UnStopModel : null);
         }
         DiffcultTitle.Name.text = GetDiffcultyName(saveDatax.Difficulty);
 

@@ -12,6 +12,7 @@ public class LineRendererCollider2DSetter : MonoBehaviour
     bool editMode;
     void Start()
     {
+        editMode = !Application.isPlaying;
         ArrangeColliderInLine();
     }
 
@@ -29,15 +30,16 @@ public class LineRendererCollider2DSetter : MonoBehaviour
 
     public void ArrangeColliderInLine()
     {
-        // The positions below are written in world space. The line is switched back to local space
-        // at the end, so it keeps the stored points and follows its transform afterwards.
+        // The ends are read in world space and stored in the line's own space. The line is switched
+        // back to local space at the end, so it keeps the stored points and follows its transform
+        // afterwards.
         LR.useWorldSpace = true;
         Vector3 e1 = End1.position;
         Vector3 e2 = End2.position;
 
         //arrange line renderer
-        LR.SetPosition(0, e1);
-        LR.SetPosition(1, e2);
+        LR.SetPosition(0, LR.transform.InverseTransformPoint(e1));
+        LR.SetPosition(1, LR.transform.InverseTransformPoint(e2));
 
         if (Col != null)
         {
@@ -48,9 +50,7 @@ public class LineRendererCollider2DSetter : MonoBehaviour
             Col.size = new Vector3(dis, LR.startWidth, 0);
 
             Vector3 mid = (e1 + e2) / 2f;
-            // mid is a world point but is assigned as a local position. This only lines up when
-            // the collider's parent has an identity transform.
-            Col.transform.localPosition = mid;
+            Col.transform.position = mid;
             // Slope magnitude. When both ends have the same x it divides by zero and gives
             // Infinity, so Atan yields 90 degrees.
             float rotRate = Mathf.Abs(e1.y - e2.y) / Mathf.Abs(e1.x - e2.x);
@@ -61,7 +61,7 @@ public class LineRendererCollider2DSetter : MonoBehaviour
             }
 
             float rot = 57.29578f * Mathf.Atan(rotRate);   // Mathf.Rad2Deg = 57.29578 每弧度的角度
-            Col.transform.localEulerAngles = new Vector3(0, 0, rot);
+            Col.transform.eulerAngles = new Vector3(0, 0, rot);
         }
 
         LR.useWorldSpace = false;

@@ -7,8 +7,7 @@ using RalneDex.Common.Communicate;
 public class LocalLanguageHandler : MessageHandlerBase<ILocalLanguage>, ILocalLanguage
 {
     /// <summary>
-    /// These lists are only ever appended to, so repeated ToCN/ToEN calls add the same children
-    /// again. Proc then visits them more than once.
+    /// Each ToCN/ToEN call collects its children anew, so Proc visits each one once.
     /// </summary>
     List<GameObject> cnlst = new List<GameObject>();
     List<GameObject> enlst = new List<GameObject>();
@@ -41,6 +40,7 @@ public class LocalLanguageHandler : MessageHandlerBase<ILocalLanguage>, ILocalLa
 
     public void ToCN()
     {
+        cnlst.Clear();
         for (int i = 0; i < transform.childCount; i++)
         {
             GameObject child = transform.GetChild(i).gameObject;
@@ -63,7 +63,7 @@ public class LocalLanguageHandler : MessageHandlerBase<ILocalLanguage>, ILocalLa
 
     public void ToEN()
     {
-
+        enlst.Clear();
         for (int i = 0; i < transform.childCount; i++)
         {
             GameObject child = transform.GetChild(i).gameObject;

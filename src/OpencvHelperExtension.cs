@@ -33,13 +33,13 @@ public static class OpencvHelperExtension
     public static Mat FromJsonToMatFloat(this string json)
     {
         MatModel model = JsonUtility.FromJson<MatModel>(json);
-        // Reads only rows×cols floats, which fits single-channel float matrices. The zero padding
-        // written by ToJsonFloat is ignored.
+        // Reads rows×cols floats for each channel. The zero padding written by ToJsonFloat for
+        // matrices of fewer than four channels is ignored.
         Mat mat = new Mat(model.rows, model.cols, model.type);
 
         byte[] bytes = Convert.FromBase64String(model.Data);
 
-        float[] datas = new float[model.rows * model.cols];
+        float[] datas = new float[model.rows * model.cols * mat.channels()];
 
         for (int i = 0; i < datas.Length; i++)
         {

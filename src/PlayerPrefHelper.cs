@@ -8,8 +8,8 @@ public class PlayerPrefHelper<T> where T : PlayerPrefClassBase, new()
 {
 	public static T GetData()
 	{
-		// The cache is filled only on first-run defaults. A loaded object is not cached, so every
-		// call deserializes a fresh copy. Edits are kept only after Save.
+		// The first call loads the saved object, or builds first-run defaults, and caches it, so
+		// every later call returns the same object. Edits are written only by Save.
 		if (instance != null) {
 			return instance;
 		} else {
@@ -19,9 +19,9 @@ public class PlayerPrefHelper<T> where T : PlayerPrefClassBase, new()
 			if(!string.IsNullOrEmpty(str))
 			{
 				// AfterTakeFromSave runs on every load.
-				T t =  str.FromMyJson<T>() ;
-				t.AfterTakeFromSave();
-				return t;
+				instance =  str.FromMyJson<T>() ;
+				instance.AfterTakeFromSave();
+				return instance;
 			}
 			else
 			{

@@ -32,7 +32,7 @@ public class RankingList : MonoBehaviour
             }
             else
             {
-                records_item.text = $"{time_key}" + getStrTime(0);
+                records_item.text = $"{time_key}" + getStrTime(int.MaxValue);
             }
         }
     }

@@ -142,8 +142,7 @@ public class UserInputManageSudokuMaker : Singleton<UserInputManageSudokuMaker>
 
     private bool isQuestionItem()
     {
-        // With nothing selected, this returns true so that ClearCurrentGridItem exits before it
-        // uses a null cell.
+        // With nothing selected, this returns true.
         if (currentSelectGridItem == null) return true;
         if (SodokuModel.Model.QuestionNumMat[currentSelectGridItem.Row, currentSelectGridItem.Column] != 0)
         {
@@ -200,9 +199,9 @@ public class UserInputManageSudokuMaker : Singleton<UserInputManageSudokuMaker>
             var txtbg = buttonx.GetComponentInChildren<Image>();
             txtbg.color = Singleton<Styles>.Instance.InputBtnIsTouched;
         }
-        // An empty cell is stored as 0, and zero is what isQuestionItem treats as "not a given
-        // number". The whole string is parsed, so "7" stores 7.
-        if (String.IsNullOrEmpty(newValueString))
+        // An empty cell or a cell of notes is stored as 0, and zero is what isQuestionItem treats
+        // as "not a given number". A digit's string is parsed, so "7" stores 7.
+        if (String.IsNullOrEmpty(newValueString) || currentSelectGridItem.IsInMarkMode)
         {
             newValueString = "0";
         }
@@ -215,14 +214,14 @@ public class UserInputManageSudokuMaker : Singleton<UserInputManageSudokuMaker>
         {
             return;
         }
-        if (isQuestionItem())
+        if (currentSelectGridItem == null)
         {
             return;
         }
-        // Both the cell's display and the stored user input are cleared, then every button
-        // highlight is reset.
+        // Both the cell's display and its given number, which is what the maker types, are
+        // cleared, then every button highlight is reset.
         currentSelectGridItem.Clear();
-        SodokuModel.Model.UserInputMat[currentSelectGridItem.Row, currentSelectGridItem.Column] = string.Empty;
+        SodokuModel.Model.QuestionNumMat[currentSelectGridItem.Row, currentSelectGridItem.Column] = 0;
         for (var i = 0; i < 9; i++)
         {
             var itemx = InputButtonsRoot.transform.GetChild(i);

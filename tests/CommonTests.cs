@@ -112,6 +112,11 @@ public class CommonTests
         save = PlayerPrefHelper<SaveData>.GetData();
         m = save.UnStopModel;
         Assert.Equal((DifficultyEnum.Hard, 5, "358", true), (save.Difficulty, m.QuestionNumMat[0, 1], m.UserInputMat[4, 4], m.UserInputIsNoteMat[4, 4]));
+        // A loaded object is the one that later calls return, so its edits are saved with them.
+        save.Difficulty = DifficultyEnum.Expert;
+        PlayerPrefHelper<SaveData>.GetData().Save();
+        Game.Start(keepData: true);
+        Assert.Equal(DifficultyEnum.Expert, PlayerPrefHelper<SaveData>.GetData().Difficulty);
         PlayerPrefHelper<SaveData>.Clear();
         Game.Start(keepData: true);
         Assert.Null(PlayerPrefHelper<SaveData>.GetData().UnStopModel);

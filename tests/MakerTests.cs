@@ -15,6 +15,9 @@ public class MakerTests
         Game.Run("click Canvas/MenuPanel/Maker");
         var typed = new[] { (0, 0, 5), (2, 7, 3), (6, 4, 8), (2, 7, 4) };
         Game.Run(typed.SelectMany(t => new[] { "click " + Cell(t.Item1, t.Item2), "click Canvas/InputButtonsRoot/Btn" + t.Item3 }).ToArray());
+        // A cleared digit and a cell of notes are no givens.
+        Game.Run("click " + Cell(4, 4), "click Canvas/InputButtonsRoot/Btn6", "click Canvas/InputButtonsRoot/Clear", "click " + Cell(1, 1),
+            "click Canvas/InputButtonsRoot/Note", "click Canvas/InputButtonsRoot/Btn3", "click Canvas/InputButtonsRoot/Btn7", "click Canvas/InputButtonsRoot/Note");
         Game.Run("click Canvas/Play", "wait 1");
         Assert.Equal("game", EngineHost.ActiveScene);
         var givens = new int[9, 9];

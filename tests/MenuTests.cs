@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using GoogleMobileAds.Api;
 using SQLite4Unity3d;
@@ -14,17 +15,23 @@ public class MenuTests
     [Fact]
     public void RankingShowsEachDifficultysBestTime()
     {
-        Game.Start();
+        // A database that could not be read at the first start leaves no empty copy behind.
+        var asset = Path.Combine(Application.streamingAssetsPath, "db.db");
+        File.Move(asset, asset + ".away");
+        try { Game.Start(); Game.Run("click Canvas/MenuPanel/Ranking"); }
+        finally { File.Move(asset + ".away", asset); }
+        Game.Start(keepData: true);
         AdventureManage.Db.AddPlayHis(new PlayHis { PuzzleDiffcult = (int)DifficultyEnum.Easy, UsedTime = 125 });
         AdventureManage.Db.AddPlayHis(new PlayHis { PuzzleDiffcult = (int)DifficultyEnum.Expert, UsedTime = 3599 });
         var printed = Game.Run("click Canvas/MenuPanel/Ranking", "click Canvas/MenuPanel/Store");
-        Assert.Equal(new[] { "VeryEasy 00:00", "Easy 02:05", "Normal 00:00", "Hard 00:00", "Expert 59:59", "Extreme 00:00" },
+        const string none = "   ( No Data )";
+        Assert.Equal(new[] { "VeryEasy" + none, "Easy 02:05", "Normal" + none, "Hard" + none, "Expert 59:59", "Extreme" + none },
             Game.Get<RankingList>("Canvas/RankingWindow").Records.Select(r => r.text));
         Assert.Contains("Analytics: btn_click_Ranking", printed);
         Assert.Contains("OpenURL: market://details?id=com.example.sodoku", printed);
     }
 
-    [Theory, InlineData("zh_CN.UTF-8", true, "非常简单 00:00"), InlineData("en_US.UTF-8", false, "VeryEasy 00:00")]
+    [Theory, InlineData("zh_CN.UTF-8", true, "非常简单   ( 无数据 )"), InlineData("en_US.UTF-8", false, "VeryEasy   ( No Data )")]
     public void TextsFollowTheSystemLanguage(string lang, bool cn, string veryEasy)
     {
         Game.Start(lang: lang);

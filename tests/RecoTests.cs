@@ -62,10 +62,15 @@ public class RecoTests
         back.get(0, 0, got);
         Assert.Equal((2, 3, CvType.CV_32FC1), (back.rows(), back.cols(), back.type()));
         Assert.Equal(v, got);
+        var rgb = new Mat(1, 2, CvType.CV_32FC3);
+        rgb.put(0, 0, v);
+        rgb.ToJsonFloat().FromJsonToMatFloat().get(0, 0, got);
+        Assert.Equal(v, got);
     }
 
-    // A 450 px grid of 50 px cells holding a bar too wide, a dot too small, a printed 7 and a "0"
-    // whose hole must not count as a second digit.
+    // A 450 px grid of 50 px cells holding a bar too wide, a dot too small, a printed 7, a "0"
+    // whose hole must not count as a second digit, a bold 6 in light ink, and a box 1.6 times as
+    // wide as tall that the camera frame's marks leave out.
     [Fact]
     public void FilterKeepsDigitShapesOnce()
     {
@@ -79,14 +84,19 @@ public class RecoTests
         box(95, 45, 4, 7, -1);
         Imgproc.putText(m, "7", new Point(140, 65), 3, 1.5, new Scalar(0, 0, 0), 2);
         box(137, 82, 26, 36, 4);
+        Imgproc.putText(m, "6", new Point(37, 115), 3, 1.5, new Scalar(140, 140, 140), 5);
+        box(182, 88, 36, 22, -1);
+        var shown = m.clone();
+        Game.Get<FindGrid>("Reader").FindSudokuGrid(shown);
+        Assert.False(Marked(shown.submat(75, 125, 175, 225)));
         var knn = Game.Get<KNN>("Reader");
         var log = new StringWriter();
         var was = Console.Out;
         Console.SetOut(log);
         knn.FindNum(m);
         Console.SetOut(was);
-        Assert.Contains("NumCount:2", log.ToString());
-        Assert.Equal(new[] { 2, 11 }, Enumerable.Range(0, 81).Where(i => knn.FindNums[i] != 0));
-        Assert.Equal(7, knn.FindNums[2]);
+        Assert.Contains("NumCount:3", log.ToString());
+        Assert.Equal(new[] { 2, 9, 11 }, Enumerable.Range(0, 81).Where(i => knn.FindNums[i] != 0));
+        Assert.Equal((7, 6), (knn.FindNums[2], knn.FindNums[9]));
     }
 }

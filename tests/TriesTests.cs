@@ -56,6 +56,14 @@ public class TriesTests
         var link = Game.Find("BranchManage/LinksRoot").GetComponentsInChildren<LineRendererCollider2DSetter>().Single(k => k.End2 == Kid(N2, 1));
         Assert.Equal(Kid(N2, 1).position, link.LR.GetPosition(1));
         Assert.Equal(new Vector3(s, -l, -10), Cam);
+        // Links under a moved and turned root still join their nodes.
+        var root = Game.Find("BranchManage/LinksRoot").transform;
+        (root.position, root.eulerAngles) = (new Vector3(1, 2), new Vector3(0, 0, 30));
+        Game.Run($"click {N1}/Canvas/Icon", $"click {N1}/Canvas/AddChild", "wait 1");
+        Assert.Equal(Kid(N2, 1).position, link.transform.TransformPoint(link.LR.GetPosition(1)));
+        var d = link.End2.position - link.End1.position;
+        Assert.Equal((link.End1.position + link.End2.position) / 2, link.Col.transform.position);
+        Assert.Equal(Mathf.Atan(d.y / d.x) * Mathf.Rad2Deg, link.Col.transform.eulerAngles.z, 3);
     }
 
     [Fact]

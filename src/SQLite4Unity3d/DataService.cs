@@ -39,7 +39,8 @@ namespace SQLite4Unity3d
 																									
 				while (!loadDb.isDone) {}
 				// Reached only after the read has finished, so the connection never opens a
-				// partial file.
+				// partial file; a failed read writes no file and throws.
+				if (!string.IsNullOrEmpty(loadDb.error)) throw new IOException(loadDb.error);
 				File.WriteAllBytes(filepath, loadDb.bytes);
 				UnityEngine.Debug.Log("Database written");
 

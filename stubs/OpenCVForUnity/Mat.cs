@@ -14,6 +14,7 @@ namespace OpenCVForUnity
         public int rows() { return Native.mat_dim(p, 0); }
         public int cols() { return Native.mat_dim(p, 1); }
         public int type() { return Native.mat_dim(p, 2); }
+        public int channels() { return ((type() >> 3) & 511) + 1; }
         public int height() { return rows(); }
         public int width() { return cols(); }
 

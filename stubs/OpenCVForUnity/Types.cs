@@ -31,6 +31,6 @@ namespace OpenCVForUnity
 
     public static class CvType
     {
-        public const int CV_8UC1 = 0, CV_8UC4 = 24, CV_32FC1 = 5;
+        public const int CV_8UC1 = 0, CV_8UC4 = 24, CV_32FC1 = 5, CV_32FC3 = 21;
     }
 }

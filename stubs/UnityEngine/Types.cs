@@ -131,6 +131,7 @@ namespace UnityEngine
     public static class Application
     {
         public static RuntimePlatform platform => RuntimePlatform.Android;
+        public static bool isPlaying => true;
 
         /// <summary>Follows the process's locale (LC_ALL, else LANG): zh_CN gives ChineseSimplified.</summary>
         public static SystemLanguage systemLanguage
@@ -230,15 +231,18 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Reads "jar:file://APK!/assets/NAME" from streamingAssetsPath/NAME, at once.</summary>
+    /// <summary>Reads "jar:file://APK!/assets/NAME" from streamingAssetsPath/NAME, at once; a failed read
+    /// leaves bytes empty and sets error.</summary>
     public sealed class WWW
     {
         public readonly byte[] bytes;
+        public readonly string error;
         public bool isDone => true;
         public WWW(string url)
         {
             var i = url.IndexOf("!/assets/", StringComparison.Ordinal);
-            bytes = File.ReadAllBytes(i >= 0 ? Path.Combine(Application.streamingAssetsPath, url.Substring(i + 9)) : new Uri(url).LocalPath);
+            try { bytes = File.ReadAllBytes(i >= 0 ? Path.Combine(Application.streamingAssetsPath, url.Substring(i + 9)) : new Uri(url).LocalPath); }
+            catch (IOException e) { bytes = new byte[0]; error = e.Message; }
         }
     }
 
