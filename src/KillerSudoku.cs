@@ -27,9 +27,9 @@ public class KillerSudoku : MonoBehaviour
         var sumGroupSetup = puzzle.SumGroup;
         // Each group is a sum followed by a braced list of cell codes, for example "15{11,12}".
         // Group 1 holds the sum, and group 2 captures every code in the list.
-        var matchs = Regex.Matches(sumGroupSetup, @"(\d+)\{(?:(\d+),?)+\}", RegexOptions.Singleline);
+        var matches = Regex.Matches(sumGroupSetup, @"(\d+)\{(?:(\d+),?)+\}", RegexOptions.Singleline);
         var groups = new List<Tuple<int, List<Tuple<int, int>>>>();
-        foreach (Match match in matchs)
+        foreach (Match match in matches)
         {
             var subGroupUI = GameObject.Instantiate(SubGroupPrefab);
             subGroupUI.transform.SetParent(transform, worldPositionStays: false);
@@ -41,15 +41,15 @@ public class KillerSudoku : MonoBehaviour
             foreach (Capture caps in match.Groups[2].Captures)
             {
 
-                var valuex = Int32.Parse(caps.Value);
+                var cellCode = Int32.Parse(caps.Value);
                 // The tens digit is the 1-based row and the units digit is the 1-based column. For
                 // example, 23 gives row 1, column 2 (0-based).
-                var columnx = valuex % 10 - 1;
-                var rowx = valuex / 10 - 1;
+                var column = cellCode % 10 - 1;
+                var row = cellCode / 10 - 1;
                 // The drawn line gets the row flipped: row 0 becomes 8 and row 1 becomes 7. The
                 // model list keeps the unflipped row.
-                sgScript.group.Add(new Vector2(8 - rowx, columnx));
-                group.Item2.Add(new Tuple<int, int>(rowx, columnx));
+                sgScript.group.Add(new Vector2(8 - row, column));
+                group.Item2.Add(new Tuple<int, int>(row, column));
             }
             groups.Add(group);
 
@@ -69,26 +69,26 @@ public class KillerSudoku : MonoBehaviour
 
     void Start()
     {
-        var saveDatax = PlayerPrefHelper<KillerSudokuSaveData>.GetData();
+        var saveData = PlayerPrefHelper<KillerSudokuSaveData>.GetData();
         // With no unfinished game, a random puzzle of the saved difficulty is loaded. Otherwise
         // the saved puzzle ID is resumed, and if that ID no longer exists a random one is used,
         // with a new board.
-        if (saveDatax.UnStopModel == null)
+        if (saveData.UnStopModel == null)
         {
-            var getdata = AdventureManage.Db.GetRandomOneKillerPuzzle((int)saveDatax.Difficulty);
-            setupModel(getdata);
+            var puzzle = AdventureManage.Db.GetRandomOneKillerPuzzle((int)saveData.Difficulty);
+            setupModel(puzzle);
 
         }
         else
         {
-            var getdata = AdventureManage.Db.GetKillerPuzzle(saveDatax.KillerSudokuPuzzleId);
-            if (getdata==null)
+            var puzzle = AdventureManage.Db.GetKillerPuzzle(saveData.KillerSudokuPuzzleId);
+            if (puzzle==null)
             {
-                getdata = AdventureManage.Db.GetRandomOneKillerPuzzle((int)saveDatax.Difficulty);
+                puzzle = AdventureManage.Db.GetRandomOneKillerPuzzle((int)saveData.Difficulty);
             }
-            setupModel(getdata, getdata.ID == saveDatax.KillerSudokuPuzzleId ? saveDatax.UnStopModel : null);
+            setupModel(puzzle, puzzle.ID == saveData.KillerSudokuPuzzleId ? saveData.UnStopModel : null);
         }
-        DiffcultTitle.Name.text = GetDiffcultyName(saveDatax.Difficulty);
+        DiffcultTitle.Name.text = GetDiffcultyName(saveData.Difficulty);
 
         initial(SodokuModel.Model);
     }
@@ -119,32 +119,33 @@ public class KillerSudoku : MonoBehaviour
     public void ChangePuzzle(bool MoreHarder)
     {
         Singleton<Ad>.Instance.ShowAd(string.Empty);
-        KillerPuzzle ndkp;
+        KillerPuzzle puzzle;
         
-            var saveDatax = PlayerPrefHelper<KillerSudokuSaveData>.GetData();
+            var saveData = PlayerPrefHelper<KillerSudokuSaveData>.GetData();
 
         if (MoreHarder)
         {
             // Medium is skipped in both directions: harder jumps to Hard and easier drops to Easy.
-            // ndHook also raises anything below 1 to 1 and keeps anything above Extreme at Extreme.
-            DifficultyEnum moreHarderDiff = saveDatax.Difficulty + 1;
+            // clampNd also raises anything below 1 to 1 and keeps anything above Extreme at
+            // Extreme.
+            DifficultyEnum moreHarderDiff = saveData.Difficulty + 1;
             if (moreHarderDiff == DifficultyEnum.Medium)
             {
                 moreHarderDiff = DifficultyEnum.Hard;
             }
-            moreHarderDiff = (DifficultyEnum)ndHook((int)moreHarderDiff);
-            ndkp = AdventureManage.Db.GetRandomOneKillerPuzzle((int)moreHarderDiff);
+            moreHarderDiff = (DifficultyEnum)clampNd((int)moreHarderDiff);
+            puzzle = AdventureManage.Db.GetRandomOneKillerPuzzle((int)moreHarderDiff);
         }
         else
         {
             // Not harder means a new random puzzle at the same difficulty.
-            ndkp = AdventureManage.Db.GetRandomOneKillerPuzzle((int)saveDatax.Difficulty);
+            puzzle = AdventureManage.Db.GetRandomOneKillerPuzzle((int)saveData.Difficulty);
         }
-        changePuzzle(ndkp);
+        changePuzzle(puzzle);
 
        
     }
-    private int ndHook(int nd)
+    private int clampNd(int nd)
     {
         nd = nd < 1 ? 1 : nd;
         nd = nd > (int)DifficultyEnum.Extreme ? (int)DifficultyEnum.Extreme : nd;
@@ -153,15 +154,15 @@ public class KillerSudoku : MonoBehaviour
     }
     public void ChangePuzzleMoreEasy()
     {
-        var saveDatax = PlayerPrefHelper<KillerSudokuSaveData>.GetData();
-        DifficultyEnum moreEasyDiff = saveDatax.Difficulty - 1;
+        var saveData = PlayerPrefHelper<KillerSudokuSaveData>.GetData();
+        DifficultyEnum moreEasyDiff = saveData.Difficulty - 1;
         if (moreEasyDiff == DifficultyEnum.Medium)
         {
             moreEasyDiff = DifficultyEnum.Easy;
         }
-        moreEasyDiff = (DifficultyEnum)ndHook((int)moreEasyDiff);
-        var kpx = AdventureManage.Db.GetRandomOneKillerPuzzle((int)moreEasyDiff);
-        changePuzzle(kpx);
+        moreEasyDiff = (DifficultyEnum)clampNd((int)moreEasyDiff);
+        var puzzle = AdventureManage.Db.GetRandomOneKillerPuzzle((int)moreEasyDiff);
+        changePuzzle(puzzle);
     }
 
     /// <summary>
@@ -237,13 +238,13 @@ public class KillerSudoku : MonoBehaviour
             // column 6, and its child 4 is row 4, column 7.
             var indexX = (i / 3) * 3;
             var indexY = (i % 3) * 3;
-            Transform itemx = Grid_99.GetChild(i);
-            for (int j = 0; j < itemx.childCount; j++)
+            Transform box = Grid_99.GetChild(i);
+            for (int j = 0; j < box.childCount; j++)
             {
                 int row = indexX + j / 3;
                 int column = indexY + j % 3;
-                Transform itemj = itemx.GetChild(j);
-                GridItem gridItemScript = itemj.GetComponent<GridItem>();
+                Transform cell = box.GetChild(j);
+                GridItem gridItemScript = cell.GetComponent<GridItem>();
                 TextMeshProUGUI numText = gridItemScript.MainText;
                 gridItemScript.Row = row;
                 gridItemScript.Column = column;
@@ -267,7 +268,7 @@ public class KillerSudoku : MonoBehaviour
                     numText.gameObject.SetActive(true);
                 }
 
-                var cellBg = itemj.GetComponent<Image>();
+                var cellBg = cell.GetComponent<Image>();
                 // Given numbers overwrite any user text set above and also recolour the cell
                 // background.
                 if (model.QuestionNumMat[row, column] != 0)
