@@ -82,9 +82,9 @@ public class UserInputManage : Singleton<UserInputManage>
             {
                 for (int k = 0; k < inputValues.Length; k++)
                 {
-                    // Subtracting 48 turns the character '1'..'9' into 1..9; e.g. "37" marks the
+                    // Subtracting '0' turns the character '1'..'9' into 1..9; e.g. "37" marks the
                     // buttons at index 2 and 6.
-                    var enterIntValue = inputValues[k] - 48;
+                    var enterIntValue = inputValues[k] - '0';
                     var enterIndex = enterIntValue - 1;
                     if (enterIndex == i)
                     {
@@ -193,7 +193,7 @@ public class UserInputManage : Singleton<UserInputManage>
         {
             // Each character is taken to be a digit 1..9; another character would give an index
             // outside the nine buttons.
-            var intValue = c - 48;
+            var intValue = c - '0';
             var index = intValue - 1;
             var btnTrans = InputButtonsRoot.transform.GetChild(index);
 

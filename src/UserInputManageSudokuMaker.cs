@@ -80,11 +80,11 @@ public class UserInputManageSudokuMaker : Singleton<UserInputManageSudokuMaker>
         //change input buttons state
         for (var i = 0; i < 9; i++)
         {
-            var itemx = InputButtonsRoot.transform.GetChild(i);
-            var buttonx = itemx.GetComponent<ButtonEx>();
-            if (buttonx == null) buttonx = itemx.GetComponentInChildren<ButtonEx>();
-            buttonx.GetComponent<ButtonEx>().interactable = true;
-            var txtbg = buttonx.GetComponentInChildren<Image>();
+            var btnTrans = InputButtonsRoot.transform.GetChild(i);
+            var btn = btnTrans.GetComponent<ButtonEx>();
+            if (btn == null) btn = btnTrans.GetComponentInChildren<ButtonEx>();
+            btn.interactable = true;
+            var txtbg = btn.GetComponentInChildren<Image>();
             txtbg.color = Singleton<Styles>.Instance.InputBtnNormalColor;
             if (currentInputValue == null)
             {
@@ -175,28 +175,28 @@ public class UserInputManageSudokuMaker : Singleton<UserInputManageSudokuMaker>
         // untouched.
         for (var i = 0; i < inputBtns.childCount; i++)
         {
-            var itemx = inputBtns.GetChild(i);
-            if (!itemx.CompareTag("Input_NumBtn"))
+            var btnTrans = inputBtns.GetChild(i);
+            if (!btnTrans.CompareTag("Input_NumBtn"))
             {
                 continue;
             }
-            var buttonx = itemx.GetComponent<ButtonEx>();
-            if (buttonx == null) buttonx = itemx.GetComponentInChildren<ButtonEx>();
-            var txtbg = buttonx.GetComponentInChildren<Image>();
+            var btn = btnTrans.GetComponent<ButtonEx>();
+            if (btn == null) btn = btnTrans.GetComponentInChildren<ButtonEx>();
+            var txtbg = btn.GetComponentInChildren<Image>();
             txtbg.color = Singleton<Styles>.Instance.InputBtnNormalColor;
         }
 
         // Each character picks child index value-1, so the returned string must hold only the
         // digits 1 to 9.
-        foreach (var cx in newValueString.ToCharArray())
+        foreach (var c in newValueString.ToCharArray())
         {
-            int value = cx - '0';
+            int value = c - '0';
             int index = value - 1;
-            Transform itemx = InputButtonsRoot.transform.GetChild(index);
+            Transform btnTrans = InputButtonsRoot.transform.GetChild(index);
 
-            var buttonx = itemx.GetComponent<ButtonEx>();
-            if (buttonx == null) buttonx = itemx.GetComponentInChildren<ButtonEx>();
-            var txtbg = buttonx.GetComponentInChildren<Image>();
+            var btn = btnTrans.GetComponent<ButtonEx>();
+            if (btn == null) btn = btnTrans.GetComponentInChildren<ButtonEx>();
+            var txtbg = btn.GetComponentInChildren<Image>();
             txtbg.color = Singleton<Styles>.Instance.InputBtnIsTouched;
         }
         // An empty cell or a cell of notes is stored as 0, and zero is what isQuestionItem treats
@@ -224,10 +224,10 @@ public class UserInputManageSudokuMaker : Singleton<UserInputManageSudokuMaker>
         SodokuModel.Model.QuestionNumMat[currentSelectGridItem.Row, currentSelectGridItem.Column] = 0;
         for (var i = 0; i < 9; i++)
         {
-            var itemx = InputButtonsRoot.transform.GetChild(i);
-            var buttonx = itemx.GetComponent<ButtonEx>();
-            if (buttonx == null) buttonx = itemx.GetComponentInChildren<ButtonEx>();
-            var txtbg = buttonx.GetComponentInChildren<Image>();
+            var btnTrans = InputButtonsRoot.transform.GetChild(i);
+            var btn = btnTrans.GetComponent<ButtonEx>();
+            if (btn == null) btn = btnTrans.GetComponentInChildren<ButtonEx>();
+            var txtbg = btn.GetComponentInChildren<Image>();
             txtbg.color = Singleton<Styles>.Instance.InputBtnNormalColor;
         }
     }
