@@ -60,7 +60,7 @@ public class LineRendererCollider2DSetter : MonoBehaviour
                 rotRate *= -1;
             }
 
-            float rot = 57.29578f * Mathf.Atan(rotRate);   // Mathf.Rad2Deg = 57.29578 每弧度的角度
+            float rot = Mathf.Rad2Deg * Mathf.Atan(rotRate);
             Col.transform.eulerAngles = new Vector3(0, 0, rot);
         }
 

@@ -19,7 +19,6 @@ namespace SQLite4Unity3d
 
         private DataService(string DatabaseName)
         {
-            var dbName = DatabaseName;
 
 
             bool DEBUG_COVER_EVERY_TIME = false; //是否开启调试模式!!! = true 每次都会替换数据库!!
@@ -27,14 +26,14 @@ namespace SQLite4Unity3d
             {
                 UnityEngine.Debug.Log("当前数据库覆盖模式!!!!每次启动都会恢复出厂!!!");
             }
-            var filepath = string.Format("{0}/{1}", Application.persistentDataPath, dbName);
+            var filepath = string.Format("{0}/{1}", Application.persistentDataPath, DatabaseName);
             // Copies only when the file is absent, so progress saved in the writable copy survives
             // later launches.
             if (!System.IO.File.Exists(filepath) || DEBUG_COVER_EVERY_TIME)
             {
                 UnityEngine.Debug.Log("Database not in Persistent path");
 
-                var loadDb = new WWW("jar:file://" + Application.dataPath + "!/assets/" + dbName);  // this is the path to your StreamingAssets in android
+                var loadDb = new WWW("jar:file://" + Application.dataPath + "!/assets/" + DatabaseName);  // this is the path to your StreamingAssets in android
 																									// then save to Application.persistentDataPath
 																									
 				while (!loadDb.isDone) {}
@@ -47,10 +46,8 @@ namespace SQLite4Unity3d
             }
 
 
-            var dbPath = filepath;
-
-            _connection = new SQLiteConnection(dbPath, SQLiteOpenFlags.ReadWrite | SQLiteOpenFlags.Create);
-            Debug.Log("Final PATH: " + dbPath);
+            _connection = new SQLiteConnection(filepath, SQLiteOpenFlags.ReadWrite | SQLiteOpenFlags.Create);
+            Debug.Log("Final PATH: " + filepath);
 
         }
 
@@ -146,9 +143,8 @@ namespace SQLite4Unity3d
 
         int getTimeStamp()
         {
-            // Subtracts the tick count of the Unix epoch and divides by ten million ticks per
-            // second, so one second past the epoch gives 1.
-            return (int)((DateTime.Now.ToUniversalTime().Ticks - 621355968000000000) / 10000000);
+            // Seconds since the Unix epoch.
+            return (int)((DateTime.Now.ToUniversalTime().Ticks - DateTime.UnixEpoch.Ticks) / TimeSpan.TicksPerSecond);
         }
 
     }
