@@ -188,10 +188,10 @@ public class KNN : MonoBehaviour
         // is not used.
         loadTrainData(trainDirPath, out var trainData, out var labels, out var sampleCount);
 
-        int nun = trainData.rows();
+        int rowCount = trainData.rows();
 
-        Mat trainD2 = trainData.rowRange(0, nun);
-        Mat labels2 = labels.rowRange(0, nun);
+        Mat trainD2 = trainData.rowRange(0, rowCount);
+        Mat labels2 = labels.rowRange(0, rowCount);
 
         KNearest knn = KNearest.create();
         print("start train");
@@ -284,7 +284,7 @@ public class KNN : MonoBehaviour
                 Mat hogImgMat = hogcmp(numMat2);
 
                 features.push_back(hogImgMat);
-                labels.Add((float)num);
+                labels.Add(num);
             }
         }
 
@@ -374,13 +374,11 @@ public class KNN : MonoBehaviour
 
         for (int i = 0; i < oneRow.Count; i++)
         {
-            Rect rect = oneRow[i];
-            yield return rect;
+            yield return oneRow[i];
         }
         for (int i = 0; i < twoRow.Count; i++)
         {
-            Rect rect = twoRow[i];
-            yield return rect;
+            yield return twoRow[i];
         }
     }
 
@@ -402,14 +400,13 @@ public class KNN : MonoBehaviour
             // HOG vectors.
             Mat mat = data.rowRange(i, i + 1).reshape(0, 40);
 
-            int temp = i / 10;
-            int temp1 = i % 10;
+            int tileRow = i / 10;
+            int tileCol = i % 10;
 
-            Mat resultRect = resultIMGS.submat(temp * 40, (temp + 1) * 40, temp1 * 20, (temp1 + 1) * 20);
+            Mat resultRect = resultIMGS.submat(tileRow * 40, (tileRow + 1) * 40, tileCol * 20, (tileCol + 1) * 20);
 
-            Mat mat2 = mat;
-            mat2.convertTo(mat2, CvType.CV_8UC1);
-            mat2.copyTo(resultRect);
+            mat.convertTo(mat, CvType.CV_8UC1);
+            mat.copyTo(resultRect);
         }
 
 
@@ -426,9 +423,7 @@ public class KNN : MonoBehaviour
         int rows = data.rows();
         int cols = data.cols();
 
-        int tex_w = cols;
-        int tex_h = rows;
-        Texture2D rTex = new Texture2D(tex_w, tex_h);
+        Texture2D rTex = new Texture2D(cols, rows);
 
         Utils.matToTexture2D(data, rTex);
         debugImg.sprite = Sprite.Create(rTex, new UnityEngine.Rect(0, 0, rTex.width, rTex.height), new Vector2(0.5f, 0.5f));

@@ -84,8 +84,7 @@ public static class OpencvHelperExtension
     {
         for (int i = 0; i < t1.Count(); i++)
         {
-            T3 v3 = map(t1.ElementAt(i), t2.get(0, i));
-            yield return v3;
+            yield return map(t1.ElementAt(i), t2.get(0, i));
         }
     }
 }

@@ -22,10 +22,10 @@ public class RankingList : MonoBehaviour
         {
             // Each Records entry must be named exactly like a DifficultyEnum member, or Enum.Parse
             // throws.
-            System.Enum d = (System.Enum)System.Enum.Parse(typeof(DifficultyEnum), records_item.name);
-            string time_key = Singleton<LocalLanguageSetter>.Instance.IsCn ? ((DifficultyEnum)d).GetDesc() : records_item.name;
+            var d = (DifficultyEnum)System.Enum.Parse(typeof(DifficultyEnum), records_item.name);
+            string time_key = Singleton<LocalLanguageSetter>.Instance.IsCn ? d.GetDesc() : records_item.name;
 
-            var findNode = service.GetPlayHisMinUsedTime((DifficultyEnum)d);
+            var findNode = service.GetPlayHisMinUsedTime(d);
             if (findNode != null )
             {
                 records_item.text = $"{time_key}" + getStrTime(findNode.UsedTime);

@@ -86,7 +86,7 @@ namespace RalneDex.Common.Pool
 
             for (int i = 0; i < InitialCapacity; i++)
             {
-                GameObject go = Instantiate(Prefab) as GameObject;
+                GameObject go = Instantiate(Prefab);
                 var poolableGO = go.GetComponent<PoolableGameObjectBase>();
                 poolableGO.Initial();
                 poolableGO.PoolObjectId = Id;
@@ -129,7 +129,7 @@ namespace RalneDex.Common.Pool
             }
             else
             {
-                go = Instantiate(Prefab) as GameObject;
+                go = Instantiate(Prefab);
                 poolableGO = go.GetComponent<PoolableGameObjectBase>();
                 poolableGO.Initial();
                 poolableGO.PoolObjectId = Id;
