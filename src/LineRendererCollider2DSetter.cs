@@ -30,10 +30,9 @@ public class LineRendererCollider2DSetter : MonoBehaviour
 
     public void ArrangeColliderInLine()
     {
-        // The ends are read in world space and stored in the line's own space. The line is switched
-        // back to local space at the end, so it keeps the stored points and follows its transform
+        // The ends are read in world space and stored in the line's own space. The line is set to
+        // local space at the end, so it keeps the stored points and follows its transform
         // afterwards.
-        LR.useWorldSpace = true;
         Vector3 e1 = End1.position;
         Vector3 e2 = End2.position;
 

@@ -135,21 +135,6 @@ public class UserInputManageSudokuMaker : Singleton<UserInputManageSudokuMaker>
     public void ResetInputButtons()
     {
     }
-    /// <summary>
-    /// 是否已选中题目区域格子
-    /// </summary>
-    /// <returns></returns>
-
-    private bool isQuestionItem()
-    {
-        // With nothing selected, this returns true.
-        if (currentSelectGridItem == null) return true;
-        if (SodokuModel.Model.QuestionNumMat[currentSelectGridItem.Row, currentSelectGridItem.Column] != 0)
-        {
-            return true;
-        }
-        return false;
-    }
 
 
     public virtual void UserEditorInput(string input)
@@ -199,8 +184,8 @@ public class UserInputManageSudokuMaker : Singleton<UserInputManageSudokuMaker>
             var txtbg = btn.GetComponentInChildren<Image>();
             txtbg.color = Singleton<Styles>.Instance.InputBtnIsTouched;
         }
-        // An empty cell or a cell of notes is stored as 0, and zero is what isQuestionItem treats
-        // as "not a given number". A digit's string is parsed, so "7" stores 7.
+        // An empty cell or a cell of notes is stored as 0, "not a given number". A digit's string
+        // is parsed, so "7" stores 7.
         if (String.IsNullOrEmpty(newValueString) || currentSelectGridItem.IsInMarkMode)
         {
             newValueString = "0";
